@@ -11,14 +11,21 @@ namespace TorlaVia.VideoConverter
         string URL;
         string Changelog;
         /// <summary>
-        /// The changelog is shown as plain wrapped text.
+        /// The link and the changelog are shown as plain wrapped text; the other texts come from
+        /// the language the user chose.
         /// </summary>
         public UpdateMessage(string URL, string Changelog)
         {
             InitializeComponent();
             this.URL = URL;
             this.Changelog = Changelog;
-            textblock1.Text = Changelog;
+            // The link and the message are added below the text the box already holds, each on its
+            // own lines.
+            _TextBox.Text += "\n" + URL + "\n\nMessage:\n"+ Changelog;
+            _CancelButton.Content = LanguageTool.GetVocabular("_No");
+            _TXT_QUESTION.Text = LanguageTool.GetVocabular("_UpdateAvailable");
+            _YesButton.Content = LanguageTool.GetVocabular("_Yes");
+            Title = LanguageTool.GetVocabular("_Newupdate");
         }
 
         /// <summary>
