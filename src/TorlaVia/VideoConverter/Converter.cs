@@ -154,9 +154,10 @@ namespace TorlaVia.VideoConverter
                         Subtitles = true;
                         Process mkvextract = new Process();
                         mkvextract.StartInfo.FileName = "MKVEXTRACT\\mkvextract.exe";
-                        // Reads the track ID from a single character at a fixed column of the
-                        // ffprobe stream line, so only track IDs 0 to 9 can be selected.
-                        mkvextract.StartInfo.Arguments = " tracks \"" + path + "\" " + line.Substring(14, 1) + ":subs.ass";
+                        // Reads the track ID from the single character after "#0" and its
+                        // separator of the ffprobe stream line ("Stream #0:2" or "Stream #0.2"),
+                        // so only track IDs 0 to 9 can be selected.
+                        mkvextract.StartInfo.Arguments = " tracks \"" + path + "\" " + line.Substring(line.IndexOf("#0") + 3, 1) + ":subs.ass";
                         mkvextract.StartInfo.UseShellExecute = false;
                         mkvextract.StartInfo.CreateNoWindow = true;
                         mkvextract.StartInfo.RedirectStandardError = true;
@@ -295,8 +296,9 @@ namespace TorlaVia.VideoConverter
             string Input = "-i CURRENT.AVI ";
             if (video.ThreeD)
             {
-                // Splits the 800-wide frame into the left and right 400x240 halves.
-                Input = "-i \"CURRENT.AVI\" -vf crop=400:240:0:0 -i \"CURRENT.AVI\" -vf crop=400:240:400:0 ";
+                // Splits the 800-wide frame into the left and right 400x240 halves, written as two
+                // video streams with the sound.
+                Input = "-i \"CURRENT.AVI\" -filter_complex \"[0:v]crop=400:240:0:0[l];[0:v]crop=400:240:400:0[r]\" -map [l] -map [r] -map 0:a? ";
             }
             string Volume = "-r 24 -vsync 1 -vcodec mjpeg -q " + 5 +
                 " -acodec adpcm_ima_wav -async 1 -ac 2 ";
