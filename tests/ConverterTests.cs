@@ -56,6 +56,21 @@ namespace TorlaVia.VideoConverter.Tests
         }
 
         [Fact]
+        public void BurnsInOnlyTheChosenSubtitleStream()
+        {
+            // A SubRip stream after the chosen ASS one must not overwrite subs.ass: the ass filter cannot read it.
+            WorkingDirectory.Enter();
+            File.WriteAllText("clip.ass", Subtitles);
+            File.WriteAllText("clip.srt", "1\n00:00:00,000 --> 00:00:08,000\nSecond\n");
+            WorkingDirectory.Run("ffmpeg", "-y -f lavfi -i testsrc=duration=4:size=640x360:rate=24 -i clip.ass -i clip.srt -map 0 -map 1 -map 2 -c:s:0 ass -c:s:1 srt two.mkv");
+            Video video = new Video { Path = "two.mkv", Prefix = "TWO", Number = 3, TwoDigits = true };
+
+            Convert(video, Settings(1));
+
+            Assert.True(File.Exists("out\\TWO_0301.AVI"));
+        }
+
+        [Fact]
         public void Splits3DVideoIntoLeftAndRightStreams()
         {
             WorkingDirectory.Enter();

@@ -163,6 +163,7 @@ namespace TorlaVia.VideoConverter
                         mkvextract.StartInfo.RedirectStandardError = true;
                         mkvextract.Start();
                         mkvextract.WaitForExit();
+                        number--;
                     }
                     else
                     {
