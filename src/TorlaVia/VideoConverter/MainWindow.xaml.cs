@@ -336,6 +336,7 @@ namespace TorlaVia.VideoConverter
                 _TextBox_Selected_Prefix.Text = V.Prefix;
                 _TextBox_Selected_Number.Text = V.Number + "";
                 _CheckBox_Selected_2Digits.IsChecked = V.TwoDigits;
+                _Checkbox_Selected_3D.IsChecked = V.ThreeD;
                 _Slider_Selected_Quality.Value = V.Quality;
             }
             else
