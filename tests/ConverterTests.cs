@@ -49,7 +49,7 @@ namespace TorlaVia.VideoConverter.Tests
 
             Assert.True(video.Subtitles);
             Assert.True(reports > 0);
-            Assert.Equal("mjpeg,400,240\nadpcm_ima_wav,2\n", Streams("out\\VID_0101.AVI").Replace(",,", ",").Replace(",\n", "\n"));
+            Assert.Equal("mjpeg,400,240\nadpcm_ima_wav,2\n", Streams("out\\VID_0101.AVI"));
             Assert.False(File.Exists("out\\VID_0102.AVI"));
             Assert.False(File.Exists("CURRENT.AVI"));
             Assert.False(File.Exists("subs.ass"));
@@ -79,7 +79,7 @@ namespace TorlaVia.VideoConverter.Tests
 
             Convert(video, Settings(0));
 
-            Assert.Equal("mjpeg,400,240\nmjpeg,400,240\nadpcm_ima_wav,2\n", Streams("out\\SBS_0021.AVI").Replace(",,", ",").Replace(",\n", "\n"));
+            Assert.Equal("mjpeg,400,240\nmjpeg,400,240\nadpcm_ima_wav,2\n", Streams("out\\SBS_0021.AVI"));
         }
 
         [Fact]

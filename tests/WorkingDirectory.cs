@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 // The program works in its working directory, which is one for the whole process.
@@ -40,10 +41,10 @@ namespace TorlaVia.VideoConverter.Tests
             info.RedirectStandardError = true;
             using (Process process = Process.Start(info))
             {
-                string error = process.StandardError.ReadToEndAsync().Result;
+                Task<string> error = process.StandardError.ReadToEndAsync();
                 string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                Assert.True(process.ExitCode == 0, program + " " + arguments + "\n" + error);
+                Assert.True(process.ExitCode == 0, program + " " + arguments + "\n" + error.Result);
                 return output;
             }
         }
