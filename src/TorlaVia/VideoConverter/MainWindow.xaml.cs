@@ -132,7 +132,7 @@ namespace TorlaVia.VideoConverter
         //Methode, um nach Update zu suchen
         public void CheckUpdate()
         {
-            File.Delete(Version);
+            File.Delete("version");
             WebClient webClient = new WebClient();
             webClient.DownloadFileCompleted += new AsyncCompletedEventHandler(webClient_DownloadFileCompleted);
             // The download runs asynchronously into the "version" file so the window opens without
@@ -157,6 +157,7 @@ namespace TorlaVia.VideoConverter
                     UpdateMessage UM = new UpdateMessage(Reader.ReadLine(), Reader.ReadToEnd());
                     UM.Show();
                 }
+                Reader.Close();
             }
         }
 
@@ -276,12 +277,13 @@ namespace TorlaVia.VideoConverter
                         V.Path = format;
                         V.ThreeD = (bool)_Checkbox_Default_3D.IsChecked;
                         V.Prefix = _TextBox_Default_Prefix.Text;
-                        V.Number = Convert.ToInt32(_TextBox_Default_Number.Text);
+                        // An empty or non-numeric box counts as 0, the box's default.
+                        int.TryParse(_TextBox_Default_Number.Text, out V.Number);
                         // Each dropped file takes the current default number and bumps it.
                         // Dropping three files at 5 numbers them 5, 6 and 7 and leaves 8. Setting
                         // Text runs the length limits, so 999 becomes "1000" and is cut to "100".
                         // With two digits checked, 99 becomes "10".
-                        _TextBox_Default_Number.Text = (Convert.ToInt32(_TextBox_Default_Number.Text) + 1).ToString();
+                        _TextBox_Default_Number.Text = (V.Number + 1).ToString();
                         V.TwoDigits = Convert.ToBoolean(_CheckBox_Default_2Digits.IsChecked);
                         V.Quality = Convert.ToInt32(_Slider_Default_Quality.Value);
                         LBI.Tag = V;    
@@ -410,7 +412,7 @@ namespace TorlaVia.VideoConverter
                 PL.Preview = (bool)_Checkbox_Preview.IsChecked;
                 PL.SBS = (bool)_Checkbox_SBS.IsChecked;
                 PL.getFonts = (bool)_CheckBox_Fonts.IsChecked;
-                PL.SubNumber = Convert.ToInt32(_TextBox_SubNumber.Text);
+                int.TryParse(_TextBox_SubNumber.Text, out PL.SubNumber);
                 PL.Stretched = _CheckBox_Stretch.IsChecked.Value;
                 
                 foreach (ListBoxItem LBI in _ListBox_Videos.Items)
@@ -432,14 +434,24 @@ namespace TorlaVia.VideoConverter
         //Außerdem wird die Taskbar gesetzt, falls das Betriebssystem Taskbar-Support hat.
         void BW_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Completion fills the bar to its maximum regardless of the last progress report.
             Window.IsEnabled = true;
+            // A conversion that threw keeps its queue and says why, in place of the success message.
+            if (e.Error != null)
+            {
+                if (TaskbarManager.IsPlatformSupported)
+                {
+                    TaskbarManager.Instance.SetProgressState(TaskbarProgressBarState.Error);
+                }
+                System.Windows.MessageBox.Show(e.Error.Message);
+                return;
+            }
+            // Completion fills the bar to its maximum regardless of the last progress report.
             _TextBlock_Progress.Text = LanguageTool.GetVocabular("_AllConverted");
             progressBar1.Value = progressBar1.Maximum;
             if (TaskbarManager.IsPlatformSupported)
             {
                 TM = TaskbarManager.Instance;
-                TM.SetProgressState(TaskbarProgressBarState.Error);
+                TM.SetProgressState(TaskbarProgressBarState.Normal);
                 TM.SetProgressValue(Convert.ToInt32(progressBar1.Maximum), Convert.ToInt32(progressBar1.Maximum));
             }
             _ListBox_Videos.IsManipulationEnabled = true;
