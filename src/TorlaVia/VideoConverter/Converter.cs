@@ -15,10 +15,10 @@ namespace TorlaVia.VideoConverter
     class Converter
     {
         /// <summary>
-        /// Opened once for the whole process and never flushed here; every conversion appends to
-        /// the same writer.
+        /// Opened once for the whole process; every conversion appends to the same writer, which
+        /// flushes each line so that nothing is lost at exit.
         /// </summary>
-        static TextWriter TW = File.CreateText("log");
+        static TextWriter TW = new StreamWriter("log") { AutoFlush = true };
         private BackgroundWorker BW;
         private string lastpart;
 
@@ -102,29 +102,30 @@ namespace TorlaVia.VideoConverter
                 process.StartInfo.RedirectStandardError = true;
                 process.Start();
                 process.WaitForExit();
+                process.Dispose();
             }
             // Each font is opened with its shell handler and waited on in turn, so the next one
             // appears only after the user closes the previous one.
             if (File.Exists("1.ttf"))
             {
                 System.Windows.Forms.MessageBox.Show("Please install all appearing fonts!");
-                System.Diagnostics.Process.Start(new ProcessStartInfo("1.ttf")).WaitForExit();
+                using (Process font = Process.Start(new ProcessStartInfo("1.ttf"))) font.WaitForExit();
             }
             if (File.Exists("2.ttf"))
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo("2.ttf")).WaitForExit();
+                using (Process font = Process.Start(new ProcessStartInfo("2.ttf"))) font.WaitForExit();
             }
             if (File.Exists("3.ttf"))
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo("3.ttf")).WaitForExit();
+                using (Process font = Process.Start(new ProcessStartInfo("3.ttf"))) font.WaitForExit();
             }
             if (File.Exists("4.ttf"))
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo("4.ttf")).WaitForExit();
+                using (Process font = Process.Start(new ProcessStartInfo("4.ttf"))) font.WaitForExit();
             }
             if (File.Exists("5.ttf"))
             {
-                System.Diagnostics.Process.Start(new ProcessStartInfo("5.ttf")).WaitForExit();
+                using (Process font = Process.Start(new ProcessStartInfo("5.ttf"))) font.WaitForExit();
             }
         }
         private bool GetSubtitles(string path, int number)
@@ -163,6 +164,7 @@ namespace TorlaVia.VideoConverter
                         mkvextract.StartInfo.RedirectStandardError = true;
                         mkvextract.Start();
                         mkvextract.WaitForExit();
+                        mkvextract.Dispose();
                         number--;
                     }
                     else

@@ -17,6 +17,7 @@ namespace TorlaVia.VideoConverter
             {
                 Vocabulary.Add(sr.ReadLine(), sr.ReadLine());
             }
+            sr.Close();
         }
         /// <summary>
         /// A missing key returns a visible placeholder instead of throwing.

@@ -29,8 +29,8 @@ namespace TorlaVia.VideoConverter
         }
 
         /// <summary>
-        /// Opens URL with its shell handler. Any failure is ignored, and the window closes either
-        /// way.
+        /// Opens URL with its shell handler and closes the window. A failure is shown, and the window
+        /// stays open with the link in its text box.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
@@ -38,8 +38,10 @@ namespace TorlaVia.VideoConverter
             {
                 System.Diagnostics.Process.Start(URL);
             }
-            catch
+            catch (System.Exception ex)
             {
+                MessageBox.Show(ex.Message);
+                return;
             }
             this.Close();
         }
