@@ -11,13 +11,14 @@ namespace TorlaVia.VideoConverter
         {
             // The file holds alternating lines, a key followed by its text. A duplicate key
             // throws. With an odd line count, the last key receives null.
-            StreamReader sr = new StreamReader("TRANSLATIONS\\"+path);
-            Vocabulary.Clear();
-            while (!sr.EndOfStream)
+            using (StreamReader sr = new StreamReader("TRANSLATIONS\\"+path))
             {
-                Vocabulary.Add(sr.ReadLine(), sr.ReadLine());
+                Vocabulary.Clear();
+                while (!sr.EndOfStream)
+                {
+                    Vocabulary.Add(sr.ReadLine(), sr.ReadLine());
+                }
             }
-            sr.Close();
         }
         /// <summary>
         /// A missing key returns a visible placeholder instead of throwing.
