@@ -336,8 +336,11 @@ namespace TorlaVia.VideoConverter
                 tabItem.IsSelected = true;
                 Video V = (Video)(_ListBox_Videos.SelectedItem as ListBoxItem).Tag;
                 _TextBox_Selected_Prefix.Text = V.Prefix;
-                _TextBox_Selected_Number.Text = V.Number + "";
+                // The number is read first: checking the two-digit box cuts the number still in the
+                // box (the previous video's) and writes it into this one; the number line restores it.
+                int Number = V.Number;
                 _CheckBox_Selected_2Digits.IsChecked = V.TwoDigits;
+                _TextBox_Selected_Number.Text = Number + "";
                 _Checkbox_Selected_3D.IsChecked = V.ThreeD;
                 _Slider_Selected_Quality.Value = V.Quality;
             }
