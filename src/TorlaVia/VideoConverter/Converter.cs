@@ -25,21 +25,21 @@ namespace TorlaVia.VideoConverter
         /// <summary>
         /// Progress is reported through BW, so the worker must have WorkerReportsProgress enabled.
         /// </summary>
-        public void ConvertVideo(Video video, ParameterList e,BackgroundWorker BW)
+        public void ConvertVideo(Video video, ParameterList parameters,BackgroundWorker BW)
         {
             this.BW = BW;
-            // e.SubNumber is 1-based: 1 picks the first subtitle stream ffprobe lists.
-            if (GetSubtitles(video.Path, e.SubNumber))
+            // parameters.SubNumber is 1-based: 1 picks the first subtitle stream ffprobe lists.
+            if (GetSubtitles(video.Path, parameters.SubNumber))
             {
                 video.Subtitles = true;
-                if (e.getFonts)
+                if (parameters.getFonts)
                 {
                     GetFonts(video.Path);
                 }
             }
             // Every split reads CURRENT.AVI, so this re-encode must finish before the loop starts.
-            RunFFmpeg(getPreConversionArgument(video, e.Threads, e.Volume, e.Preview,e.Stretched));
-            int a = 1;
+            RunFFmpeg(getPreConversionArgument(video, parameters.Threads, parameters.Volume, parameters.Preview,parameters.Stretched));
+            int part = 1;
             // The part count is unknown up front. Splitting continues until a part comes out at
             // 500000 bytes or less, which is taken to mean the seek went past the end. That last
             // small part is then deleted.
@@ -48,8 +48,8 @@ namespace TorlaVia.VideoConverter
                 
                 // Part numbers start at 1, so the first part seeks to 0 seconds and part 3 seeks
                 // to 1200.
-                RunFFmpeg(getSplitArgument(video, a, e.Threads, e.Path));
-                a++;
+                RunFFmpeg(getSplitArgument(video, part, parameters.Threads, parameters.Path));
+                part++;
             } while (GetFileSize(lastpart) > 500000);
             File.Delete(lastpart);
             Clean();
@@ -253,7 +253,7 @@ namespace TorlaVia.VideoConverter
             string Input = "-i \"" + video.Path + "\" ";
             // Volume is taken as a percentage and scaled to the 256-based -vol value: 100 becomes
             // 256.
-            string Volume = "-vol " + Convert.ToInt32(volume * 2.56) + " -r 24 -vsync 1 -vcodec mjpeg -q " + 5 + " -acodec adpcm_ima_wav -async 1 -ac 2 ";
+            string Encoding = "-vol " + Convert.ToInt32(volume * 2.56) + " -r 24 -vsync 1 -vcodec mjpeg -q 5 -acodec adpcm_ima_wav -async 1 -ac 2 ";
             // Width is 240 times the aspect ratio, capped at 400. Height follows the aspect ratio.
             // A 16:9 source becomes 400x225.
             string Scale = "-vf scale=min(400\\,240*a):-1";
@@ -286,12 +286,12 @@ namespace TorlaVia.VideoConverter
                 Subtitles = ",ass=subs.ass ";
             }
             string Output = "CURRENT.AVI";
-            return Overwrite + Begin + Threads + Input + Volume + Scale + Extend + Subtitles + Output;
+            return Overwrite + Begin + Threads + Input + Encoding + Scale + Extend + Subtitles + Output;
         }
         public string getSplitArgument(Video video,int part, int threadcount,string folder)
         {
             
-            string outputfolder;
+            string outputfile;
             // -ss comes before -i, so each part seeks in the input.
             string Begin = " -ss " + (part-1)* 600 + " -t 600 ";
             string Overwrite = "-y ";
@@ -303,13 +303,13 @@ namespace TorlaVia.VideoConverter
                 // video streams with the sound.
                 Input = "-i \"CURRENT.AVI\" -filter_complex \"[0:v]crop=400:240:0:0[l];[0:v]crop=400:240:400:0[r]\" -map [l] -map [r] -map 0:a? ";
             }
-            string Volume = "-r 24 -vsync 1 -vcodec mjpeg -q " + 5 +
+            string Encoding = "-r 24 -vsync 1 -vcodec mjpeg -q 5" +
                 " -acodec adpcm_ima_wav -async 1 -ac 2 ";
             // An empty folder means the Output folder under the current directory.
             if (folder == "")
-            { outputfolder = System.Environment.CurrentDirectory + "\\Output\\" + video.Prefix + "_"; }
+            { outputfile = System.Environment.CurrentDirectory + "\\Output\\" + video.Prefix + "_"; }
             else
-            { outputfolder = folder + "\\" + video.Prefix + "_"; }
+            { outputfile = folder + "\\" + video.Prefix + "_"; }
             string nr = video.Number.ToString();
             int digits = 2;
             if(!video.TwoDigits)
@@ -322,18 +322,18 @@ namespace TorlaVia.VideoConverter
                 nr = "0" + nr;
             }
             
-            outputfolder = outputfolder + nr;
+            outputfile = outputfile + nr;
             // Only with TwoDigits is the part padded to two digits. Prefix "A", number 7 and part
             // 3 give A_0703.AVI, while without TwoDigits the result is A_0073.AVI.
             if(video.TwoDigits && part < 10){
-                outputfolder = outputfolder + "0";
+                outputfile = outputfile + "0";
             }
-            outputfolder = outputfolder + part;
-            outputfolder += ".AVI";
+            outputfile = outputfile + part;
+            outputfile += ".AVI";
             // Kept so that ConvertVideo can check the size of the part just written.
-            lastpart = outputfolder;
-            string Output = "\"" + outputfolder + "\"";
-            return Begin + Overwrite + Threads + Input + Volume + Output;
+            lastpart = outputfile;
+            string Output = "\"" + outputfile + "\"";
+            return Begin + Overwrite + Threads + Input + Encoding + Output;
         }
     }
 }
