@@ -7,11 +7,11 @@ namespace TorlaVia.VideoConverter
     static class LanguageTool
     {
         public static Dictionary<string, string> Vocabulary = new Dictionary<string, string>();
-        public static void LoadLanguage(string path)
+        public static void LoadLanguage(string language)
         {
             // The file holds alternating lines, a key followed by its text. A duplicate key
             // throws. With an odd line count, the last key receives null.
-            using (StreamReader sr = new StreamReader("TRANSLATIONS\\"+path))
+            using (StreamReader sr = new StreamReader("TRANSLATIONS\\"+language))
             {
                 Vocabulary.Clear();
                 while (!sr.EndOfStream)

@@ -266,15 +266,15 @@ namespace TorlaVia.VideoConverter
         {
             if (e.Data.GetDataPresent(System.Windows.DataFormats.FileDrop))
             {
-                string[] formats = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
+                string[] files = (string[])e.Data.GetData(System.Windows.DataFormats.FileDrop);
 
-                foreach (string format in formats)
+                foreach (string file in files)
                 {
-                    if (File.Exists(format))
+                    if (File.Exists(file))
                     {
                         ListBoxItem LBI = new ListBoxItem();
                         Video V = new Video();
-                        V.Path = format;
+                        V.Path = file;
                         V.ThreeD = (bool)_Checkbox_Default_3D.IsChecked;
                         V.Prefix = _TextBox_Default_Prefix.Text;
                         // An empty or non-numeric box counts as 0, the box's default.
@@ -470,7 +470,7 @@ namespace TorlaVia.VideoConverter
             // slices, and the current one adds its share of ProgressPercentage. Example: 4 videos,
             // Counter 3 and 50 percent give 250*2 + 50/4 = 512. Integer division drops the
             // remainder, so with 3 videos each slice is 333.
-            progressBar1.Value = 1000 / _ListBox_Videos.Items.Count * (Counter - 1) + Convert.ToInt32(e.ProgressPercentage) / _ListBox_Videos.Items.Count;
+            progressBar1.Value = 1000 / _ListBox_Videos.Items.Count * (Counter - 1) + e.ProgressPercentage / _ListBox_Videos.Items.Count;
             _TextBlock_Progress.Text = LanguageTool.GetVocabular("_Converting") + " " + Counter + "/" + _ListBox_Videos.Items.Count;
 
             if (TaskbarManager.IsPlatformSupported)
